@@ -1,0 +1,8 @@
+namespace Construction
+{
+    public enum CheckState
+    {
+        None,
+        Check
+    }
+}

@@ -1,0 +1,7 @@
+namespace Construction
+{
+    public interface IWeldingZone
+    {
+        void OnWeldingZone();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Construction
+{
+    public enum ManipulatorState
+    {
+        Zero,
+        Up,
+        Down
+    }
+}
