@@ -49,5 +49,64 @@ namespace Construction.Tests
             Assert.False(particles.gameObject.activeSelf);
             Assert.False(sound.isPlaying);
         }
+
+        [Fact]
+        public void BoringMachineBoresAboveTheDeadZoneWithParticlesAndSound()
+        {
+            var particles = Make<ParticleSystem>("chips");
+            var sound = Make<AudioSource>("drill");
+            var machine = Make<BoringMachineControl>("boring",
+                ("BoringMachineRotateAxis", "Bore"), ("particlesBoring", new[] { particles }), ("audioBoring", sound));
+
+            Engine.SetAxis("Bore", 0.8f);
+            Run(1f);
+            Assert.Equal(1.6f, machine.transform.localPosition.z, 3);
+            Assert.True(particles.isPlaying);
+            Assert.True(sound.isPlaying);
+
+            Engine.SetAxis("Bore", 0.6f);
+            Run(1f);
+            Assert.Equal(1.6f, machine.transform.localPosition.z, 3);
+            Assert.False(particles.isPlaying);
+            Assert.False(sound.isPlaying);
+        }
+
+        [Fact]
+        public void BallastAndBoringTravelIsClamped()
+        {
+            var ballast = Make<BallastRegulatingControll>("ballast",
+                ("MoveEventTag", "Move"), ("speed", 5000f), ("particles", new ParticleSystem[0]), ("audioMove", Make<AudioSource>("engine")));
+            var boring = Make<BoringMachineControl>("boring",
+                ("BoringMachineRotateAxis", "Bore"), ("particlesBoring", new ParticleSystem[0]), ("audioBoring", Make<AudioSource>("drill")));
+
+            Engine.SetAxis("Move", 1f);
+            Engine.SetAxis("Bore", 1f);
+            Run(60f);
+            Assert.Equal(1000f, ballast.currentOffset);
+            Assert.Equal(100f, boring.transform.localPosition.z, 3);
+        }
+
+        [Fact]
+        public void ScoopTakesContentFromThePlatformWhichNeverReceives()
+        {
+            var platform = Make<WTWRailPlatform>("platform", ("hasContent", true));
+            platform.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            var empty = Make<ScoopControl>("empty scoop");
+            var loaded = Make<ScoopControl>("loaded scoop", ("hasContent", true));
+            empty.gameObject.AddComponent<SphereCollider>();
+            loaded.gameObject.AddComponent<SphereCollider>();
+            empty.transform.position = new Vector3(0, 0, -0.8f);
+            loaded.transform.position = new Vector3(0, 0, 0.8f);
+            Run(0.1f);
+            Assert.True(empty.hasContent);
+            Assert.True(loaded.hasContent);
+
+            empty.hasContent = false;
+            empty.transform.position = new Vector3(0, 0, -5f);
+            Run(0.1f);
+            empty.transform.position = new Vector3(0, 0, -0.8f);
+            Run(0.1f);
+            Assert.True(empty.hasContent);
+        }
     }
 }
