@@ -29,12 +29,11 @@ namespace Construction
 
         /// <summary>
         /// Reports once per occupant: later entries are ignored until the recorded collider leaves.
-        /// The tag passed in is stored but not checked here.
         /// </summary>
         private void OnTriggerEnter(Collider collider)
         {
             var gObject = collider.gameObject;
-            if (onPlayerReached != null && currentPlayer == null)
+            if (onPlayerReached != null && currentPlayer == null && gObject.tag == playerTag)
             {
                 this.onPlayerReached(this);
                 currentPlayer = collider.gameObject;

@@ -116,6 +116,16 @@ namespace Construction
 
         private void UpdateHelper()
         {
+            if (currentMarker == null)
+            {
+                currentMarker = GameObject.Instantiate(markerPrefab);
+            }
+
+            if (currentMarker != null && currentPath != null && currentPath.Count > 0)
+            {
+                // The marker stands on the first remaining path point.
+                currentMarker.transform.position = currentPath[0].transform.position;
+            }
         }
 
         private void UpdateArrow()

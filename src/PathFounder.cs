@@ -53,7 +53,7 @@ namespace Construction
                 {
                     var refNode = points[i].navLinks[j];
                     var refNodeIndex = Array.FindIndex(points, (point) => point == refNode);
-                    // Links to points outside the array leave a null slot in the link array.
+                    // Links to points outside the array are warned about and left out.
                     if (refNodeIndex != -1)
                     {
                         links[j] = new GraphLink()
@@ -69,7 +69,8 @@ namespace Construction
                    
                 }
 
-                // Orders links by distance; null slots would throw in this comparer.
+                links = Array.FindAll(links, (link) => link != null);
+                // Orders links by distance.
                 Array.Sort(links, (link, graphLink) =>
                 {
                     if (link.distance > graphLink.distance) return 1;
