@@ -12,7 +12,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
 
-        public Transform parent { get => _parent; set => SetParent(value, true); }
+        public Transform parent => _parent;
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
