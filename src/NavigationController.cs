@@ -83,6 +83,11 @@ namespace Construction
             if (currentPath == null)
             {
                 Debug.LogError("Navigation tracking not avaliable! Read debug logs for more info.");
+                // A route tracked before no longer reports reaching, as there is no path to follow.
+                foreach (NavPoint point in navPoints)
+                {
+                    point.ClearReachedFunction();
+                }
                 return;
             }
             // Every nav point reports reaching, not just those on the route, so going off course
@@ -106,8 +111,8 @@ namespace Construction
                 GameObject.DestroyObject(arrow);
             }
 
-            // Throws if tracking failed earlier, because currentPath is then null.
-            currentPath.Clear();
+            // currentPath is null if tracking failed earlier.
+            currentPath?.Clear();
             foreach (NavPoint point in navPoints)
             {
                 point.ClearReachedFunction();

@@ -84,6 +84,17 @@ namespace Construction.Tests
         }
 
         [Fact]
+        public void TrackingThatFailsAfterARouteLeavesNoReachingBehindAndCanBeEnded()
+        {
+            navigation.StartTrackingFree(player, c.transform);
+            navigation.StartTracking(new List<NavPoint> { c, a });
+            Assert.Null(navigation.currentPath);
+            MoveTo(player, a);
+            navigation.EndTracking();
+            Assert.Null(Find("arrow(Clone)"));
+        }
+
+        [Fact]
         public void PathFounderFindsTheShortestOneWayRouteAndLeavesOutLinksOutsideTheGraph()
         {
             var b2 = Point("B2", 0, 15);
