@@ -40,9 +40,7 @@ namespace Construction
             {
                 Effect(true);
                 currentOffset = Mathf.Min(Mathf.Max(currentOffset + value * speed * Time.deltaTime, minLocationOffset), maxLocationOffset);
-                // Adds the world-space forward to the local position; these only agree when the
-                // parent is unrotated.
-                var newPos = startPos + transform.forward * currentOffset;
+                var newPos = startPos + transform.localRotation * Vector3.forward * currentOffset;
                 transform.localPosition = newPos;
                 isSound = true;
             }

@@ -128,7 +128,7 @@ namespace Construction
             if (value < -0.6f || value > 0.6f)
             {
                 currentOffset = Mathf.Min(Mathf.Max(currentOffset + value * speed * Time.deltaTime, minLocationOffset), maxLocationOffset);
-                var newPos = startPos + transform.forward * currentOffset;
+                var newPos = startPos + transform.localRotation * Vector3.forward * currentOffset;
                 transform.localPosition = newPos;
                 playMoveSound = true;
             }

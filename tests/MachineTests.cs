@@ -27,6 +27,16 @@ namespace Construction.Tests
             return component;
         }
 
+        /// <summary>
+        /// Puts the machine on a vehicle turned a quarter round, so that its own forward is the world's x.
+        /// </summary>
+        internal static void PutOnTurnedVehicle(Component machine)
+        {
+            var vehicle = new GameObject("vehicle").transform;
+            vehicle.Rotate(0, 90, 0);
+            machine.transform.SetParent(vehicle, false);
+        }
+
         [Fact]
         public void BallastRegulatorMovesAboveTheDeadZoneWithParticlesAndSound()
         {
@@ -34,11 +44,13 @@ namespace Construction.Tests
             var sound = Make<AudioSource>("engine");
             var machine = Make<BallastRegulatingControll>("ballast",
                 ("MoveEventTag", "Move"), ("speed", 2f), ("particles", new[] { particles }), ("audioMove", sound));
+            PutOnTurnedVehicle(machine);
 
             Engine.SetAxis("Move", 1f);
             Run(1f);
             Assert.Equal(2f, machine.currentOffset, 3);
             Assert.Equal(2f, machine.transform.localPosition.z, 3);
+            Assert.Equal(2f, machine.transform.position.x, 3);
             Assert.True(particles.isPlaying);
             Assert.True(sound.isPlaying);
 
@@ -57,10 +69,12 @@ namespace Construction.Tests
             var sound = Make<AudioSource>("drill");
             var machine = Make<BoringMachineControl>("boring",
                 ("BoringMachineRotateAxis", "Bore"), ("particlesBoring", new[] { particles }), ("audioBoring", sound));
+            PutOnTurnedVehicle(machine);
 
             Engine.SetAxis("Bore", 0.8f);
             Run(1f);
             Assert.Equal(1.6f, machine.transform.localPosition.z, 3);
+            Assert.Equal(1.6f, machine.transform.position.x, 3);
             Assert.True(particles.isPlaying);
             Assert.True(sound.isPlaying);
 

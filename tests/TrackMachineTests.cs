@@ -30,6 +30,7 @@ namespace Construction.Tests
         [Fact]
         public void TravelsBothWaysPastTheDeadZoneWithinItsLimits()
         {
+            PutOnTurnedVehicle(train);
             train.SetOffsetLimits(-5f, 3f);
             Engine.SetAxis("Travel", -0.6f);
             Run(1f);
@@ -39,6 +40,7 @@ namespace Construction.Tests
             Engine.SetAxis("Travel", 0.7f);
             Run(0.2f);
             Assert.Equal(1.4f, train.transform.localPosition.z, 3);
+            Assert.Equal(1.4f, train.transform.position.x, 3);
             Assert.True(move.isPlaying);
             Run(1f);
             Assert.Equal(3f, train.currentOffset);
