@@ -40,8 +40,7 @@ namespace Construction
             {
                 Effect(true);
                 currentOffset = Mathf.Min(Mathf.Max(currentOffset + value * speed * Time.deltaTime, minLocationOffset), maxLocationOffset);
-                var newPos = startPos + transform.localRotation * Vector3.forward * currentOffset;
-                transform.localPosition = newPos;
+                transform.localPosition = startPos + transform.localRotation * Vector3.forward * currentOffset;
                 isSound = true;
             }
             else

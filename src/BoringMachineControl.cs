@@ -85,8 +85,7 @@ namespace Construction
             {
                 state = CheckState.Check;
                 currentOffset = Mathf.Min(Mathf.Max(currentOffset + value * PowerBoring * Time.deltaTime, minLocationOffset), maxLocationOffset);
-                var newPos = startPos + transform.localRotation * Vector3.forward * currentOffset;
-                transform.localPosition = newPos;
+                transform.localPosition = startPos + transform.localRotation * Vector3.forward * currentOffset;
                 isBoringSound = true;
             }
             else

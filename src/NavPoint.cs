@@ -32,8 +32,7 @@ namespace Construction
         /// </summary>
         private void OnTriggerEnter(Collider collider)
         {
-            var gObject = collider.gameObject;
-            if (onPlayerReached != null && currentPlayer == null && gObject.tag == playerTag)
+            if (onPlayerReached != null && currentPlayer == null && collider.gameObject.tag == playerTag)
             {
                 this.onPlayerReached(this);
                 currentPlayer = collider.gameObject;
@@ -42,8 +41,7 @@ namespace Construction
 
         private void OnTriggerExit(Collider collider)
         {
-            var gObject = collider.gameObject;
-            if (currentPlayer == gObject)
+            if (currentPlayer == collider.gameObject)
             {
                 currentPlayer = null;
             }

@@ -128,8 +128,7 @@ namespace Construction
             if (value < -0.6f || value > 0.6f)
             {
                 currentOffset = Mathf.Min(Mathf.Max(currentOffset + value * speed * Time.deltaTime, minLocationOffset), maxLocationOffset);
-                var newPos = startPos + transform.localRotation * Vector3.forward * currentOffset;
-                transform.localPosition = newPos;
+                transform.localPosition = startPos + transform.localRotation * Vector3.forward * currentOffset;
                 playMoveSound = true;
             }
 

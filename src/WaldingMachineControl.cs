@@ -55,8 +55,7 @@ namespace Construction
             {
                 // Travel is clamped to ±1000 with a 0.6 dead zone each way.
                 currentOffset = Mathf.Min(Mathf.Max(currentOffset + value * speed * Time.deltaTime, minLocationOffset), maxLocationOffset);
-                var newPos = startPos + transform.localRotation * Vector3.forward * currentOffset;
-                transform.localPosition = newPos;
+                transform.localPosition = startPos + transform.localRotation * Vector3.forward * currentOffset;
                 isMove = true;
             }
 
