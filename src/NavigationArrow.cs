@@ -28,12 +28,12 @@ namespace Construction
                 Vector3 targetDirection = Vector3.ProjectOnPlane(currentTarget.transform.position - transform.position, Vector3.up);
                 targetDirection.Normalize();
 
-                Quaternion from = Quaternion.FromToRotation(transform.forward, targetDirection) * transform.rotation;
+                Quaternion targetRotation = Quaternion.FromToRotation(transform.forward, targetDirection) * transform.rotation;
                 // Turns at most 80 degrees per second, so sharp changes are smoothed over several
                 // frames.
                 transform.rotation = Quaternion.RotateTowards(
                     transform.rotation,
-                    from,
+                    targetRotation,
                     Time.deltaTime * 80f);
 
                 // Tilts the arrow forward 10 degrees after aiming, for visibility; this is

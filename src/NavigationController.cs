@@ -161,8 +161,8 @@ namespace Construction
             {
                 // A point off the current path triggers a new shortest path to the same
                 // destination; its first entry is the point just reached, so it is removed.
-                int findedIndex = currentPath.FindIndex((navPoint) => navPoint == point);
-                if (findedIndex == -1)
+                int reachedIndex = currentPath.FindIndex((navPoint) => navPoint == point);
+                if (reachedIndex == -1)
                 {
                     List<NavPoint> foundPath;
                     pathFounder.FoundPath(point, currentPath.Last(), out foundPath);
@@ -176,7 +176,7 @@ namespace Construction
                 {
                     // Drops every point up to and including the reached one, so skipping ahead
                     // still works.
-                    currentPath.RemoveRange(0, findedIndex + 1);
+                    currentPath.RemoveRange(0, reachedIndex + 1);
                 }
 
                 UpdateHelper();

@@ -47,7 +47,7 @@ namespace Construction
         private void Update()
         {
             float value = CnControls.CnInputManager.GetAxis(inputAxesName);
-            float WeldingValue = CnControls.CnInputManager.GetAxis(WeldingEventTag);
+            float weldingValue = CnControls.CnInputManager.GetAxis(WeldingEventTag);
 
             isMove = false;
             isRotation = false;
@@ -61,12 +61,12 @@ namespace Construction
 
             // Reads the raw quaternion y component, not an angle; ±0.12 is about ±14 degrees of
             // yaw. The torch turns 3 degrees per second.
-            if (WeldingValue < -0.6f)
+            if (weldingValue < -0.6f)
             {
                 if (welding.localRotation.y > -0.12) RotateWelding(-3f * Time.deltaTime);         
             }
 
-            else if (WeldingValue > 0.6f)
+            else if (weldingValue > 0.6f)
             {
                 if (welding.localRotation.y < 0.12) RotateWelding(3f * Time.deltaTime);
             }
