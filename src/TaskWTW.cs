@@ -1,5 +1,4 @@
 using UnityEngine;
-using Construction;
 
 namespace Construction
 {
